@@ -63,6 +63,12 @@ namespace QuateBex.Tests
             foreach (Form form in forms) yield return form;
         }
 
+        /// <summary>A path in the checkout, from the test assembly's folder (tests/bin/Debug/net48).</summary>
+        public static string RepoPath(string path)
+        {
+            return System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..", path));
+        }
+
         /// <summary>A control of the form, found by its designer name.</summary>
         public static T Find<T>(Form form, string name) where T : Control
         {
