@@ -414,7 +414,7 @@ namespace QuateBex
             }
             else if (errorStart >= 0)
             {
-                Properties.Settings.Default.authStatus = response.Substring(errorStart, 5);
+                Properties.Settings.Default.authStatus = response.Substring(errorStart, 6);
                 Properties.Settings.Default.Save();
 
             }
