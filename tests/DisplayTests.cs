@@ -40,8 +40,9 @@ namespace QuateBex.Tests
         public void Dispose()
         {
             Port.Close();
+            // Ends socat and the filters; the script then ends by itself.
             Process.Start("pkill", "-P " + _standIn.Id).WaitForExit();
-            _standIn.Kill();
+            _standIn.WaitForExit(5000);
         }
     }
 
