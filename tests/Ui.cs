@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -37,7 +38,7 @@ namespace QuateBex.Tests
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (text != null)
@@ -56,11 +57,6 @@ namespace QuateBex.Tests
             try { action(); }
             finally { timer.Dispose(); }
             return shown;
-        }
-
-        static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form form in forms) yield return form;
         }
 
         /// <summary>A path in the checkout, from the test assembly's folder (tests/bin/Debug/net48).</summary>
