@@ -18,13 +18,7 @@ namespace QuateBex.Tests
         public DisplayStandIn()
         {
             string path = Path.Combine(Path.GetTempPath(), "quatebex-display-" + Guid.NewGuid().ToString("N"));
-            _standIn = Process.Start(new ProcessStartInfo("bash", "\"" + Ui.RepoPath("stubs/display.sh") + "\" " + path)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            });
-            _standIn.OutputDataReceived += (s, e) => { if (e.Data != null) _frames.Add(e.Data); };
-            _standIn.BeginOutputReadLine();
+            _standIn = Ui.StartStandIn("bash", "display.sh", path, _frames);
             for (int i = 0; i < 100 && !File.Exists(path); i++) Thread.Sleep(50);
             Port = new SerialPort(path);
             try { Port.Open(); }

@@ -30,13 +30,7 @@ namespace QuateBex.Tests
         {
             int port = FreePort();
             Url = "http://127.0.0.1:" + port + "/crsStat.php";
-            _server = Process.Start(new ProcessStartInfo("python3", "-u \"" + Ui.RepoPath("stubs/registration_server.py") + "\" " + port)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            });
-            _server.OutputDataReceived += (s, e) => { if (e.Data != null) Posts.Add(e.Data); };
-            _server.BeginOutputReadLine();
+            _server = Ui.StartStandIn("python3", "registration_server.py", port.ToString(), Posts);
             for (int i = 0; i < 100; i++)
             {
                 try { new TcpClient("127.0.0.1", port).Close(); break; }

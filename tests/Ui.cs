@@ -59,6 +59,21 @@ namespace QuateBex.Tests
             return shown;
         }
 
+        /// <summary>Starts a stand-in from stubs/ and adds each line it prints to the collection.</summary>
+        public static System.Diagnostics.Process StartStandIn(string program, string script, string arguments,
+            System.Collections.Concurrent.BlockingCollection<string> lines)
+        {
+            var standIn = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(
+                program, "\"" + RepoPath("stubs/" + script) + "\" " + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            standIn.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+            standIn.BeginOutputReadLine();
+            return standIn;
+        }
+
         /// <summary>A path in the checkout, from the test assembly's folder (tests/bin/Debug/net48).</summary>
         public static string RepoPath(string path)
         {
