@@ -24,15 +24,15 @@ namespace QuateBex
         private System.Windows.Forms.GroupBox firstNameGroupBox;
         private System.Windows.Forms.GroupBox LastNameGroupBox;
         private System.Windows.Forms.GroupBox telephoneGroupBox;
-        private System.Windows.Forms.GroupBox address1GroupBox;
+        private System.Windows.Forms.GroupBox addressGroupBox;
         private System.Windows.Forms.GroupBox emailGroupBox;
         private System.Windows.Forms.Button submitButton;
         private System.Windows.Forms.Button cancelButton;
         private System.Windows.Forms.TextBox firstNameTextBox;
         private System.Windows.Forms.TextBox lastnameTextBox;
         private System.Windows.Forms.TextBox telephoneTextBox;
-        private System.Windows.Forms.TextBox addressTextBox2;
         private System.Windows.Forms.TextBox address1TextBox;
+        private System.Windows.Forms.TextBox address2TextBox;
         private System.Windows.Forms.TextBox emailTextBox;
         private System.Windows.Forms.GroupBox cityStaeZipGroupBox;
         private System.Windows.Forms.TextBox zipTextBox;
@@ -68,7 +68,7 @@ namespace QuateBex
             this.firstNameGroupBox = new System.Windows.Forms.GroupBox();
             this.LastNameGroupBox = new System.Windows.Forms.GroupBox();
             this.telephoneGroupBox = new System.Windows.Forms.GroupBox();
-            this.address1GroupBox = new System.Windows.Forms.GroupBox();
+            this.addressGroupBox = new System.Windows.Forms.GroupBox();
             this.emailGroupBox = new System.Windows.Forms.GroupBox();
             this.submitButton = new System.Windows.Forms.Button();
             this.cancelButton = new System.Windows.Forms.Button();
@@ -83,14 +83,14 @@ namespace QuateBex
             this.cityTextBox = new System.Windows.Forms.TextBox();
             this.emailTextBox = new System.Windows.Forms.TextBox();
             this.telephoneTextBox = new System.Windows.Forms.TextBox();
-            this.addressTextBox2 = new System.Windows.Forms.TextBox();
             this.address1TextBox = new System.Windows.Forms.TextBox();
+            this.address2TextBox = new System.Windows.Forms.TextBox();
             this.lastnameTextBox = new System.Windows.Forms.TextBox();
             this.firstNameTextBox = new System.Windows.Forms.TextBox();
             this.firstNameGroupBox.SuspendLayout();
             this.LastNameGroupBox.SuspendLayout();
             this.telephoneGroupBox.SuspendLayout();
-            this.address1GroupBox.SuspendLayout();
+            this.addressGroupBox.SuspendLayout();
             this.emailGroupBox.SuspendLayout();
             this.cityStaeZipGroupBox.SuspendLayout();
             this.SuspendLayout();
@@ -125,17 +125,17 @@ namespace QuateBex
             this.telephoneGroupBox.TabStop = false;
             this.telephoneGroupBox.Text = "Telephone";
             // 
-            // address1GroupBox
+            // addressGroupBox
             // 
-            this.address1GroupBox.CausesValidation = false;
-            this.address1GroupBox.Controls.Add(this.addressTextBox2);
-            this.address1GroupBox.Controls.Add(this.address1TextBox);
-            this.address1GroupBox.Location = new System.Drawing.Point(12, 66);
-            this.address1GroupBox.Name = "address1GroupBox";
-            this.address1GroupBox.Size = new System.Drawing.Size(166, 76);
-            this.address1GroupBox.TabIndex = 2;
-            this.address1GroupBox.TabStop = false;
-            this.address1GroupBox.Text = "Address ";
+            this.addressGroupBox.CausesValidation = false;
+            this.addressGroupBox.Controls.Add(this.address1TextBox);
+            this.addressGroupBox.Controls.Add(this.address2TextBox);
+            this.addressGroupBox.Location = new System.Drawing.Point(12, 66);
+            this.addressGroupBox.Name = "addressGroupBox";
+            this.addressGroupBox.Size = new System.Drawing.Size(166, 76);
+            this.addressGroupBox.TabIndex = 2;
+            this.addressGroupBox.TabStop = false;
+            this.addressGroupBox.Text = "Address ";
             // 
             // emailGroupBox
             // 
@@ -274,23 +274,23 @@ namespace QuateBex
             this.telephoneTextBox.TabIndex = 0;
             this.telephoneTextBox.Text = global::QuateBex.Properties.Settings.Default.phone;
             // 
-            // addressTextBox2
-            // 
-            this.addressTextBox2.DataBindings.Add(new System.Windows.Forms.Binding("Text", global::QuateBex.Properties.Settings.Default, "address1", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
-            this.addressTextBox2.Location = new System.Drawing.Point(6, 19);
-            this.addressTextBox2.Name = "addressTextBox2";
-            this.addressTextBox2.Size = new System.Drawing.Size(154, 20);
-            this.addressTextBox2.TabIndex = 0;
-            this.addressTextBox2.Text = global::QuateBex.Properties.Settings.Default.address1;
-            // 
             // address1TextBox
             // 
-            this.address1TextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", global::QuateBex.Properties.Settings.Default, "address2", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
-            this.address1TextBox.Location = new System.Drawing.Point(6, 45);
+            this.address1TextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", global::QuateBex.Properties.Settings.Default, "address1", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.address1TextBox.Location = new System.Drawing.Point(6, 19);
             this.address1TextBox.Name = "address1TextBox";
             this.address1TextBox.Size = new System.Drawing.Size(154, 20);
-            this.address1TextBox.TabIndex = 1;
-            this.address1TextBox.Text = global::QuateBex.Properties.Settings.Default.address2;
+            this.address1TextBox.TabIndex = 0;
+            this.address1TextBox.Text = global::QuateBex.Properties.Settings.Default.address1;
+            // 
+            // address2TextBox
+            // 
+            this.address2TextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", global::QuateBex.Properties.Settings.Default, "address2", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.address2TextBox.Location = new System.Drawing.Point(6, 45);
+            this.address2TextBox.Name = "address2TextBox";
+            this.address2TextBox.Size = new System.Drawing.Size(154, 20);
+            this.address2TextBox.TabIndex = 1;
+            this.address2TextBox.Text = global::QuateBex.Properties.Settings.Default.address2;
             // 
             // lastnameTextBox
             // 
@@ -321,7 +321,7 @@ namespace QuateBex
             this.Controls.Add(this.submitButton);
             this.Controls.Add(this.emailGroupBox);
             this.Controls.Add(this.telephoneGroupBox);
-            this.Controls.Add(this.address1GroupBox);
+            this.Controls.Add(this.addressGroupBox);
             this.Controls.Add(this.LastNameGroupBox);
             this.Controls.Add(this.firstNameGroupBox);
             this.Name = "RegistrationForm";
@@ -333,8 +333,8 @@ namespace QuateBex
             this.LastNameGroupBox.PerformLayout();
             this.telephoneGroupBox.ResumeLayout(false);
             this.telephoneGroupBox.PerformLayout();
-            this.address1GroupBox.ResumeLayout(false);
-            this.address1GroupBox.PerformLayout();
+            this.addressGroupBox.ResumeLayout(false);
+            this.addressGroupBox.PerformLayout();
             this.emailGroupBox.ResumeLayout(false);
             this.emailGroupBox.PerformLayout();
             this.cityStaeZipGroupBox.ResumeLayout(false);
@@ -509,8 +509,8 @@ namespace QuateBex
         {
             StringBuilder postData = new StringBuilder("FirstName=" + firstNameTextBox.Text);
             postData.Append("&LastName=" + lastnameTextBox.Text);
-            postData.Append("&Address1=" + addressTextBox2.Text);
-            postData.Append("&Address2=" + address1TextBox.Text);
+            postData.Append("&Address1=" + address1TextBox.Text);
+            postData.Append("&Address2=" + address2TextBox.Text);
 
             postData.Append("&City=" + cityTextBox.Text);
             postData.Append("&State=" + stateTextBox.Text);
