@@ -34,7 +34,7 @@ namespace QuateBex
         private System.Windows.Forms.TextBox address1TextBox;
         private System.Windows.Forms.TextBox address2TextBox;
         private System.Windows.Forms.TextBox emailTextBox;
-        private System.Windows.Forms.GroupBox cityStaeZipGroupBox;
+        private System.Windows.Forms.GroupBox cityStateZipGroupBox;
         private System.Windows.Forms.TextBox zipTextBox;
         private System.Windows.Forms.TextBox stateTextBox;
         private System.Windows.Forms.TextBox cityTextBox;
@@ -72,7 +72,7 @@ namespace QuateBex
             this.emailGroupBox = new System.Windows.Forms.GroupBox();
             this.submitButton = new System.Windows.Forms.Button();
             this.cancelButton = new System.Windows.Forms.Button();
-            this.cityStaeZipGroupBox = new System.Windows.Forms.GroupBox();
+            this.cityStateZipGroupBox = new System.Windows.Forms.GroupBox();
             this.label4 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
@@ -92,7 +92,7 @@ namespace QuateBex
             this.telephoneGroupBox.SuspendLayout();
             this.addressGroupBox.SuspendLayout();
             this.emailGroupBox.SuspendLayout();
-            this.cityStaeZipGroupBox.SuspendLayout();
+            this.cityStateZipGroupBox.SuspendLayout();
             this.SuspendLayout();
             // 
             // firstNameGroupBox
@@ -167,22 +167,22 @@ namespace QuateBex
             this.cancelButton.UseVisualStyleBackColor = true;
             this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
             // 
-            // cityStaeZipGroupBox
+            // cityStateZipGroupBox
             // 
-            this.cityStaeZipGroupBox.Controls.Add(this.label4);
-            this.cityStaeZipGroupBox.Controls.Add(this.countryTextBox);
-            this.cityStaeZipGroupBox.Controls.Add(this.label3);
-            this.cityStaeZipGroupBox.Controls.Add(this.label2);
-            this.cityStaeZipGroupBox.Controls.Add(this.label1);
-            this.cityStaeZipGroupBox.Controls.Add(this.zipTextBox);
-            this.cityStaeZipGroupBox.Controls.Add(this.stateTextBox);
-            this.cityStaeZipGroupBox.Controls.Add(this.cityTextBox);
-            this.cityStaeZipGroupBox.Location = new System.Drawing.Point(12, 170);
-            this.cityStaeZipGroupBox.Name = "cityStaeZipGroupBox";
-            this.cityStaeZipGroupBox.Size = new System.Drawing.Size(272, 125);
-            this.cityStaeZipGroupBox.TabIndex = 3;
-            this.cityStaeZipGroupBox.TabStop = false;
-            this.cityStaeZipGroupBox.Text = "City, State, Zip";
+            this.cityStateZipGroupBox.Controls.Add(this.label4);
+            this.cityStateZipGroupBox.Controls.Add(this.countryTextBox);
+            this.cityStateZipGroupBox.Controls.Add(this.label3);
+            this.cityStateZipGroupBox.Controls.Add(this.label2);
+            this.cityStateZipGroupBox.Controls.Add(this.label1);
+            this.cityStateZipGroupBox.Controls.Add(this.zipTextBox);
+            this.cityStateZipGroupBox.Controls.Add(this.stateTextBox);
+            this.cityStateZipGroupBox.Controls.Add(this.cityTextBox);
+            this.cityStateZipGroupBox.Location = new System.Drawing.Point(12, 170);
+            this.cityStateZipGroupBox.Name = "cityStateZipGroupBox";
+            this.cityStateZipGroupBox.Size = new System.Drawing.Size(272, 125);
+            this.cityStateZipGroupBox.TabIndex = 3;
+            this.cityStateZipGroupBox.TabStop = false;
+            this.cityStateZipGroupBox.Text = "City, State, Zip";
             // 
             // label4
             // 
@@ -316,7 +316,7 @@ namespace QuateBex
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(402, 343);
-            this.Controls.Add(this.cityStaeZipGroupBox);
+            this.Controls.Add(this.cityStateZipGroupBox);
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.submitButton);
             this.Controls.Add(this.emailGroupBox);
@@ -337,8 +337,8 @@ namespace QuateBex
             this.addressGroupBox.PerformLayout();
             this.emailGroupBox.ResumeLayout(false);
             this.emailGroupBox.PerformLayout();
-            this.cityStaeZipGroupBox.ResumeLayout(false);
-            this.cityStaeZipGroupBox.PerformLayout();
+            this.cityStateZipGroupBox.ResumeLayout(false);
+            this.cityStateZipGroupBox.PerformLayout();
             this.ResumeLayout(false);
         }
 
