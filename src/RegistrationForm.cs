@@ -524,7 +524,7 @@ namespace QuateBex
             string uri = Properties.Settings.Default.registrationURL;
 
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
-            Encoding eNCODING = Encoding.GetEncoding(1252);
+            Encoding encoding = Encoding.GetEncoding(1252);
 
             string responseFromServer = string.Empty;
             Stream sreq = null;
@@ -535,13 +535,13 @@ namespace QuateBex
                 System.Net.ServicePointManager.Expect100Continue = false;
                 req.ContentType = "application/x-www-form-urlencoded";
                 req.Method = "POST";
-                byte[] bytes = eNCODING.GetBytes(postData.ToString());
+                byte[] bytes = encoding.GetBytes(postData.ToString());
                 req.ContentLength = bytes.Length;
                 sreq = req.GetRequestStream();
                 sreq.Write(bytes, 0, bytes.Length);
                 sreq.Close();
                 resp = (HttpWebResponse)req.GetResponse();
-                sres = new StreamReader(resp.GetResponseStream(), eNCODING);
+                sres = new StreamReader(resp.GetResponseStream(), encoding);
                 responseFromServer = sres.ReadToEnd();
                 resp.Close();
                 sres.Close();
