@@ -115,7 +115,7 @@ namespace QuateBex
             // characters. "HELLO" (5 chars) gets one space and goes out as "HEL" and "LO ".
             int l = aDisplayString.Length % 3;
             if (l != 0) for (i = 0; i < (3 - l); i++)
-                    aDisplayString += "\u0020";
+                    aDisplayString += " ";
 
             // Stops before a partial chunk, though the padding above ensures there never is one. A
             // null string throws at the Length call.
