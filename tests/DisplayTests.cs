@@ -40,7 +40,7 @@ namespace QuateBex.Tests
         }
     }
 
-    // Jobs 5 to 8: the display's commands as they arrive at the display.
+    // The display's commands as they arrive at the display.
     public class DisplayTests : IClassFixture<DisplayStandIn>
     {
         readonly DisplayStandIn _display;

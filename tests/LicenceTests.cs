@@ -7,7 +7,7 @@ using Xunit;
 
 namespace QuateBex.Tests
 {
-    // Job 1: the licence check.
+    // The licence check.
     public class LicenceTests : SettingsTest
     {
         static string Md5Hex(string s)

@@ -44,7 +44,7 @@ namespace QuateBex.Tests
         }
     }
 
-    // Jobs 2 to 4: the registration dialog against the registration stand-in.
+    // The registration dialog against the registration stand-in.
     public class RegistrationTests : SettingsTest, IClassFixture<RegistrationStandIn>
     {
         readonly RegistrationStandIn _server;
