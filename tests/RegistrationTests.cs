@@ -124,6 +124,8 @@ namespace QuateBex.Tests
         public void SubmitSavesAndPostsTheDetailsAndRecordsTheRefusal()
         {
             string mac, guid;
+            Saved.address1 = "Main";
+            Saved.address2 = "Flat2";
             using (var form = new RegistrationForm())
             {
                 mac = form.SystemMacAddress();
@@ -132,7 +134,7 @@ namespace QuateBex.Tests
                 Assert.Equal(new[] { "Server returned an error.|FAIL: not authorized" }, boxes);
             }
             Assert.True(_server.Posts.TryTake(out string post, 5000));
-            Assert.Equal("FirstName=Ann LastName=Lee Address1= Address2= City=Springfield State= Country= PostalCode= Phone= "
+            Assert.Equal("FirstName=Ann LastName=Lee Address1=Main Address2=Flat2 City=Springfield State= Country= PostalCode= Phone= "
                 + "Email=ann@example.org ComputerID=" + mac + " ProductID=" + guid, post);
             Saved.Reload();
             Assert.Equal("FAIL:", Saved.authStatus);
